@@ -28,8 +28,7 @@ namespace KBpHiincBD.Tests
             using (var s = new Servidor())
             {
                 s.Login("rosa", out object datos, out string texto);
-                s.Host.Close();
-                s.Host = AppServer.AppServer.Abrir(s.Puerto);
+                s.Reiniciar();
                 var ex = Assert.Throws<COMException>(() => s.Kb.BuscarFechaServidor());
                 Assert.Equal("System.TimeoutException  El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", ex.Message);
             }

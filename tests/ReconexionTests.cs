@@ -11,25 +11,18 @@ namespace KBpHiincBD.Tests
 
         public void Dispose() { s.Dispose(); }
 
-        /* El servidor se cae y otro abre en el mismo puerto */
-        private void Reiniciar()
-        {
-            s.Host.Close();
-            s.Host = AppServer.AppServer.Abrir(s.Puerto);
-        }
-
         [Fact]
         public void LlamadasConReintentoReconectanYEntranDeNuevo()
         {
             s.Login("rosa", out object datos, out string texto);
             s.Sql("CREATE TABLE rec (id INTEGER)");
-            Reiniciar();
+            s.Reiniciar();
             Assert.Empty(s.Sql("SELECT * FROM rec"));
             s.Kb.AsignaEmpresa(new object[] { "EMP_ROSA" });
             Assert.Equal(new object[] { "rosa" }, (object[])Assert.Single(s.Sql("SELECT usuario FROM empresa WHERE empresa = ?", "EMP_ROSA")));
-            Reiniciar();
+            s.Reiniciar();
             Assert.Equal(DBNull.Value, s.Kb.AS_ApplyUpdates("rec", new object[] { new object[] { 1 } }, -1, out int errores, ref owner));
-            Reiniciar();
+            s.Reiniciar();
             object parametros = DBNull.Value;
             s.Kb.AS_GetRecords("rec", -1, out int recs, 0, null, ref parametros, ref owner);
             Assert.Equal(1, recs);
@@ -39,7 +32,7 @@ namespace KBpHiincBD.Tests
         public void ReintentoConLoginRechazadoDaSuTexto()
         {
             s.Login("", out object datos, out string texto);
-            Reiniciar();
+            s.Reiniciar();
             Assert.Equal("Usuario no valido", Assert.Throws<COMException>(() => s.Kb.EjecutarSQL(new object[] { "SELECT 1" }, out datos, out texto)).Message);
         }
     }

@@ -28,6 +28,13 @@ namespace KBpHiincBD.Tests
             return Kb.ProgramLogin(new object[] { usuario, "clave" }, out datos, out texto);
         }
 
+        /* El servidor se cae y otro abre en el mismo puerto */
+        public void Reiniciar()
+        {
+            Host.Close();
+            Host = AppServer.AppServer.Abrir(Puerto);
+        }
+
         public object[] Sql(params object[] entrada)
         {
             Assert.Equal(0, Kb.EjecutarSQL(entrada, out object filas, out string error));
