@@ -181,8 +181,8 @@ namespace KBpHiincBD
                 return x;
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
-            catch (CommunicationException e) { p_data_out = 0; p_txtError = (string)e.Message; return (int)0; }
-            catch (TimeoutException ex) { p_data_out = 0; p_txtError = ex.Message; return (int)0; }
+            catch (CommunicationException e) { p_data_out = 0; p_txtError = (string)e.Message; return (int)1; }
+            catch (TimeoutException ex) { p_data_out = 0; p_txtError = ex.Message; return (int)1; }
             catch (Exception ex) { throw new COMException(ex.Message); }
         }
 
@@ -307,9 +307,9 @@ namespace KBpHiincBD
             // again with the saved login input. So Set_Appserver and a successful ProgramLogin
             // must both have run before any retry can work.
             Set_Appserver(g_valueA, g_valueB);
-            // This calls the public ProgramLogin, which stores g_data_in again and swallows
-            // communication and timeout failures by returning 0. Only a result of 1 is turned into
-            // a COMException carrying the server's error text.
+            // This calls the public ProgramLogin, which stores g_data_in again and returns
+            // communication and timeout failures as 1 with the exception's text. A result of 1 is
+            // turned into a COMException carrying that text or the server's.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) { throw new COMException(g_Txterror); }
         }
 
@@ -321,7 +321,8 @@ namespace KBpHiincBD
         private string g_valueB;
 
         /* Establece los valores para conectarse con el servidor */
-        public void Set_Appserver(string valueA, string valueB) { g_valueA=valueA;g_valueB=valueB;com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBpHiincWCF>(valueA, valueB).Channel; }
+        public void Set_Appserver(string valueA, string valueB) { g_valueA=valueA;g_valueB=valueB;var anterior = com;com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBpHiincWCF>(valueA, valueB).Channel;
+                                                                  if (anterior != null){((IClientChannel)anterior).Abort();} }
 
         private void OnChannelFaulted(object sender, EventArgs e) { }
 
