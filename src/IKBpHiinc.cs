@@ -14,7 +14,8 @@ namespace KBpHiincBD
     public interface IKBpHiinc
     {
         /// <summary>
-        /// valueA and valueB are passed unchanged to the service wrapper that builds the channel.
+        /// valueA is the server's host name and valueB its port. They are passed unchanged to the
+        /// service wrapper that builds the channel.
         /// </summary>
         void Set_Appserver(string valueA, string valueB);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);

@@ -303,10 +303,10 @@ namespace KBpHiincBD
         // esta funcion es para evitar el error de que cierra el servidor
         private void InicializaServer()
         {
-            // Reconnecting builds a new channel from the stored valueA/valueB and then logs in
+            // Reconnecting builds a new channel from the stored g_servidor/g_puerto and then logs in
             // again with the saved login input. So Set_Appserver and a successful ProgramLogin
             // must both have run before any retry can work.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             // This calls the public ProgramLogin, which stores g_data_in again and returns
             // communication and timeout failures as 1 with the exception's text. A result of 1 is
             // turned into a COMException carrying that text or the server's.
@@ -317,11 +317,11 @@ namespace KBpHiincBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
 
         /* Establece los valores para conectarse con el servidor */
-        public void Set_Appserver(string valueA, string valueB) { g_valueA=valueA;g_valueB=valueB;var anterior = com;com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBpHiincWCF>(valueA, valueB).Channel;
+        public void Set_Appserver(string valueA, string valueB) { g_servidor=valueA;g_puerto=valueB;var anterior = com;com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKBpHiincWCF>(valueA, valueB).Channel;
                                                                   if (anterior != null){((IClientChannel)anterior).Abort();} }
 
         private void OnChannelFaulted(object sender, EventArgs e) { }

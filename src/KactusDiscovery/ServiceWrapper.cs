@@ -7,16 +7,15 @@ using System.ServiceModel.Description;
 namespace KBpHiincBD.KactusDiscovery
 {
     /// <summary>
-    /// Builds the WCF session channel of contract T to net.tcp://valueA:valueB/IKBpHiincWCF, where
-    /// valueA is the server's host name and valueB its port.
+    /// Builds the WCF session channel of contract T to net.tcp://servidor:puerto/IKBpHiincWCF.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string puerto)
         {
-            var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/IKBpHiincWCF"));
+            var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + servidor + ":" + puerto + "/IKBpHiincWCF"));
             TiposConocidosBehavior.Aplicar(factory.Endpoint);
             Channel = factory.CreateChannel();
         }
