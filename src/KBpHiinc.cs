@@ -176,13 +176,13 @@ namespace KBpHiincBD
                 // p_data_in must be an object[], or the cast fails and the general catch rethrows
                 // it as a COMException. The server's int result is returned unchanged to the
                 // caller.
-                var x = (int)com.ProgramLogin((object[])localArgs, out object[] arrayOut,out p_txtError);
+                var x = com.ProgramLogin(localArgs, out object[] arrayOut,out p_txtError);
                 p_data_out = arrayOut;
                 return x;
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
-            catch (CommunicationException e) { p_data_out = 0; p_txtError = (string)e.Message; return (int)1; }
-            catch (TimeoutException ex) { p_data_out = 0; p_txtError = ex.Message; return (int)1; }
+            catch (CommunicationException e) { p_data_out = 0; p_txtError = e.Message; return 1; }
+            catch (TimeoutException ex) { p_data_out = 0; p_txtError = ex.Message; return 1; }
             catch (Exception ex) { throw new COMException(ex.Message); }
         }
 
@@ -192,7 +192,7 @@ namespace KBpHiincBD
             // DBNull input is sent as {""}. Any other value must be an object[].
             if (pDataIN is DBNull) { localArgs = new object[1]; localArgs[0] = ""; }
             else { localArgs = (object[])pDataIN; }
-            try { int x = (int)com.Generic((object[])localArgs, out object[] arrayOut); pDataOUT = arrayOut; return x; }
+            try { int x = com.Generic(localArgs, out object[] arrayOut); pDataOUT = arrayOut; return x; }
             catch (FaultException ex) { throw new COMException(ex.Message); }
             catch (CommunicationException ex) { throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message); }
             catch (TimeoutException ex) { throw new COMException(ex.GetType().FullName + Message); }
@@ -263,7 +263,7 @@ namespace KBpHiincBD
             try
             {
                 object[] localArgs = (Object[])pDataIN;
-                var x = (int)com.EjecutarSQL(localArgs, out object[] arrayOut, out pStError); pDataOUT = arrayOut;
+                var x = com.EjecutarSQL(localArgs, out object[] arrayOut, out pStError); pDataOUT = arrayOut;
                 return x;
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
@@ -274,14 +274,14 @@ namespace KBpHiincBD
                 // handlers.
                 InicializaServer();
                 object[] localArgs = (Object[])pDataIN;
-                var x = (int)com.EjecutarSQL(localArgs, out object[] arrayOut, out pStError); pDataOUT = arrayOut;
+                var x = com.EjecutarSQL(localArgs, out object[] arrayOut, out pStError); pDataOUT = arrayOut;
                 return x;
             }
             catch (TimeoutException ex)
             {
                 InicializaServer();
                 object[] localArgs = (Object[])pDataIN;
-                var x = (int)com.EjecutarSQL(localArgs, out object[] arrayOut, out pStError); pDataOUT = arrayOut;
+                var x = com.EjecutarSQL(localArgs, out object[] arrayOut, out pStError); pDataOUT = arrayOut;
                 return x;
             }
             catch (Exception ex) { throw new COMException(ex.GetType().FullName + "  " + ex.Message); }
