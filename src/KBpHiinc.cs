@@ -20,7 +20,6 @@ namespace KBpHiincBD
     {
        public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object variant;
             try
             {
                 var datos = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -30,8 +29,7 @@ namespace KBpHiincBD
                     // variant Null rather than Empty.
                     return DBNull.Value;
                 }
-                variant = datos;
-                return variant;
+                return datos;
             }
             catch (FaultException ex)
             {
@@ -48,8 +46,7 @@ namespace KBpHiincBD
                 {
                     return DBNull.Value;
                 }
-                variant = datos;
-                return variant;
+                return datos;
             }
             catch (TimeoutException ex)
             {
@@ -61,8 +58,7 @@ namespace KBpHiincBD
                 {
                     return DBNull.Value;
                 }
-                variant = datos;
-                return variant;
+                return datos;
             }
             catch (Exception ex)
             {
@@ -237,7 +233,7 @@ namespace KBpHiincBD
             try
             {
                 object[] localArgs = (Object[])pDataIN;
-                int x = (int)com.GenerarRMT(localArgs); return x;
+                return com.GenerarRMT(localArgs);
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
             catch (CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
